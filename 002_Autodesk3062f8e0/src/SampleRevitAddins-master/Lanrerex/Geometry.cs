@@ -75,8 +75,8 @@ namespace NorveVik
             double x;
             double y;
 
-            k1 = Math.Abs((pt1.Y - pt2.Y) /( pt1.X - pt2.X));
-            k2 = Math.Abs((pt3.Y - pt4.Y) /( pt3.X - pt4.X));
+            k1 = (pt1.Y - pt2.Y) /( pt1.X - pt2.X);
+            k2 = (pt3.Y - pt4.Y) /( pt3.X - pt4.X);
 
             if (Math.Abs(k1-k2)<E)
             {
