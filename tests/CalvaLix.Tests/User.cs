@@ -11,7 +11,7 @@ namespace CalvaLix.Tests
 {
     /// <summary>
     /// Отвечает на окна, как пользователь: таймер WinForms находит открытое окно и нажимает его кнопки.
-    /// CopyRoomsDlg: отмечает виды views и нажимает OK (accept) или Отмена; окно хода обновления
+    /// CopyRoomsDlg: отмечает виды views и нажимает AcceptButton (accept) или CancelButton; окно хода обновления
     /// отменяет, если не accept; любое другое окно (предупреждение) закрывает и считает.
     /// </summary>
     internal sealed class User : IDisposable
