@@ -72,38 +72,41 @@ namespace CalvaLix.Tests
         public void CopyRoomsStopsOnCancelAndOnBadInput()
         {
             //Отмена: ничего не добавлено
-            P project = new P();
-            project.Select();
+            P project = Selected();
             int count = new FilteredElementCollector(project.Doc).Count();
             Assert.Equal(Result.Cancelled, Run(CopyRooms, project, new User(false, 1)));
             Assert.Equal(count, new FilteredElementCollector(project.Doc).Count());
 
             //ничего не выбрано
-            User user = new User(true, 1);
-            Assert.Equal(Result.Failed, Run(CopyRooms, new P(), user));
-            Assert.Equal(1, user.Warnings);
+            FailsWithOneWarning(new P());
 
             //код аннотации не 101
-            project = new P();
-            project.Select();
+            project = Selected();
             P.Param(project.Label, P.Code).Set(102);
-            user = new User(true, 1);
-            Assert.Equal(Result.Failed, Run(CopyRooms, project, user));
-            Assert.Equal(1, user.Warnings);
+            FailsWithOneWarning(project);
 
             //нет типа аннотации
-            project = new P();
-            project.Select();
+            project = Selected();
             project.Doc.Delete(project.LabelType);
-            user = new User(true, 1);
-            Assert.Equal(Result.Failed, Run(CopyRooms, project, user));
-            Assert.Equal(1, user.Warnings);
+            FailsWithOneWarning(project);
 
             //на виде уже есть главная рамка: группа CALVALIX с кодом 101
-            project = new P();
-            project.Select();
+            project = Selected();
             AddCalvalixGroup(project, project.Views[1], 101, "3");
-            user = new User(true, 1);
+            FailsWithOneWarning(project);
+        }
+
+        private static P Selected()
+        {
+            P project = new P();
+            project.Select();
+            return project;
+        }
+
+        // Копирование на вид 2 показывает предупреждение и даёт Failed
+        private static void FailsWithOneWarning(P project)
+        {
+            User user = new User(true, 1);
             Assert.Equal(Result.Failed, Run(CopyRooms, project, user));
             Assert.Equal(1, user.Warnings);
         }
