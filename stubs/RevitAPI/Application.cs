@@ -56,7 +56,7 @@ namespace Autodesk.Revit.Creation
 
         public TextNote NewTextNote(View view, XYZ origin, XYZ baseVec, XYZ upVec, double lineWidth, TextAlignFlags textAlign, string text)
         {
-            return m_Doc.Add(new TextNote { Coord = origin, Text = text }, view);
+            return m_Doc.Add(new TextNote { Coord = origin, Text = text, BaseDirection = baseVec, UpDirection = upVec, Width = lineWidth }, view);
         }
 
         // Группа принадлежит виду своих элементов

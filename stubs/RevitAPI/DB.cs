@@ -26,6 +26,8 @@ namespace Autodesk.Revit.DB
         public double Z { get; }
         public static XYZ operator +(XYZ a, XYZ b) { return new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static XYZ operator -(XYZ a, XYZ b) { return new XYZ(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
+        public double GetLength() { return Math.Sqrt(X * X + Y * Y + Z * Z); }
+        public XYZ Normalize() { double l = GetLength(); return new XYZ(X / l, Y / l, Z / l); }
         public override string ToString() { return string.Format("({0:0.###}, {1:0.###}, {2:0.###})", X, Y, Z); }
     }
 
@@ -150,6 +152,9 @@ namespace Autodesk.Revit.DB
         public string Text { get; set; }
         public TextNoteType TextNoteType { get; set; }
         public XYZ Coord { get; internal set; }
+        public XYZ BaseDirection { get; internal set; }
+        public XYZ UpDirection { get; internal set; }
+        public double Width { get; internal set; }
     }
 
     public class DetailCurve : Element

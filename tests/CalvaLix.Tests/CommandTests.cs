@@ -55,6 +55,13 @@ namespace CalvaLix.Tests
                     Assert.Equal(project.MainFrame.Id, P.Param(curve, P.LineStyle).AsElementId());
                 }
                 Assert.Equal(new[] { "12", "F3" }, made.OfType<TextNote>().Select(t => t.Text));
+                foreach (TextNote note in made.OfType<TextNote>())
+                {
+                    //надпись вдоль линии: единичный вектор вверх слева от направления текста, ширина – длина линии
+                    Assert.Equal(1, note.UpDirection.GetLength(), 9);
+                    Assert.Equal(1, note.BaseDirection.X * note.UpDirection.Y - note.BaseDirection.Y * note.UpDirection.X, 9);
+                    Assert.True(note.Width > 0);
+                }
 
                 AnnotationSymbol label = made.OfType<AnnotationSymbol>().Single();
                 Assert.Equal(101, P.Param(label, P.Code).AsInteger());

@@ -242,7 +242,7 @@ namespace GroupAnnotationTools
         private void CreateTextNoteWithAlignment(XYZ plinep1, XYZ plinep2, string text, View viewPlan)
          {
              double angle = NorveVik.Geometry.WAngle(plinep1, plinep2);
-             XYZ orient = new XYZ(0,0,0);
+             XYZ orient = new XYZ(Math.Sin(angle), -Math.Cos(angle), 0);
 
              XYZ ab = plinep1 - plinep2;
 
@@ -250,7 +250,7 @@ namespace GroupAnnotationTools
 
 
               TextNote txt = m_AppDoc.NewTextNote(viewPlan, newPoint,
-                                                     ab, orient, 0, ( TextAlignFlags.TEF_ALIGN_CENTER |
+                                                     ab.Normalize(), orient, ab.GetLength(), ( TextAlignFlags.TEF_ALIGN_CENTER |
                                                      TextAlignFlags.TEF_ALIGN_MIDDLE),
                                                       text);
 
