@@ -83,15 +83,23 @@ namespace CalvaLix.Tests
         }
 
         [Fact]
-        public void IniValueIsWrittenAndReadBack()
+        public void IniValueIsWrittenAndReadBackInItsSection()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ini");
+            string eq = StringDecoder.DecodeBase64Text("PQA=");
             try
             {
+                //ключ есть только внутри другого ключа и в следующей секции; заголовок [Last] – последняя строка
+                File.WriteAllLines(path, new[] { "[Main]", "OldPath" + eq + "/y", "[Other]", "Path" + eq + "/x", "[Last]" });
+                Assert.Equal("", new ValFromIni(path, "[Main]", "Path").Svalue);
                 new ValFromIni(path, "[Main]", "Path").Svalue = "/opt/a";
                 new ValFromIni(path, "[Main]", "Mode").Svalue = "1";
                 new ValFromIni(path, "[Main]", "Path").Svalue = "/opt/b";
+                new ValFromIni(path, "[Last]", "Mode").Svalue = "2";
+                Assert.Equal(new[] { "[Main]", "Path" + eq + "/opt/b", "Mode" + eq + "1", "OldPath" + eq + "/y",
+                    "[Other]", "Path" + eq + "/x", "[Last]", "Mode" + eq + "2" }, File.ReadAllLines(path));
                 Assert.Equal("/opt/b", new ValFromIni(path, "[Main]", "Path").Svalue);
+                Assert.Equal("/x", new ValFromIni(path, "[Other]", "Path").Svalue);
                 Assert.Equal("1", new ValFromIni(path, "[Main]", "Mode").Svalue);
                 Assert.Equal("", new ValFromIni(path, "[Main]", "Size").Svalue);
             }

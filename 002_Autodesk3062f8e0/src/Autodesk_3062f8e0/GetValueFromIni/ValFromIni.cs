@@ -35,7 +35,9 @@ namespace GetValueFromIni
                 bool fFind = false;
                 while ((iniLineCurrent = sr.ReadLine()) != null)
                 {
-                    if (fFind && (iniLineCurrent.Contains(mvarKey)))
+                    if (fFind && iniLineCurrent.StartsWith("["))
+                        break;//секция кончилась, ключа в ней нет
+                    if (fFind && (iniLineCurrent.StartsWith(mvarKey + Helpers.DecodeBase64("PQA="))))
                     {
                         sValue = iniLineCurrent.Substring(mvarKey.Length + 1);
                         sr.Close();
@@ -62,16 +64,23 @@ namespace GetValueFromIni
                     string iniLine;
                     bool fAdd = false;
                     bool fFind = false;
+                    bool fSection = false;
                     List<string> arrStr = new List<string>();
                     while ((iniLine = sr.ReadLine()) != null)
                     {
+                        if (iniLine.StartsWith("["))
+                            fSection = false;
                         if (!fAdd)
-                            arrStr.Add(iniLine);
+                        {
+                            //прежнее значение ключа в секции уже заменено строкой line
+                            if (!fSection || !iniLine.StartsWith(mvarKey + Helpers.DecodeBase64("PQA=")))
+                                arrStr.Add(iniLine);
+                        }
                         else
                         {
                             fAdd = false;
                             arrStr.Add(line);
-                            if (!iniLine.Contains(mvarKey))
+                            if (!iniLine.StartsWith(mvarKey + Helpers.DecodeBase64("PQA=")))
                                 arrStr.Add(iniLine);
                             fFind = true;
                         }
@@ -79,7 +88,13 @@ namespace GetValueFromIni
                         if (iniLine == mvarRootIniName)
                         {
                             fAdd = true;
+                            fSection = true;
                         }
+                    }
+                    if (fAdd)//заголовок секции – последняя строка файла
+                    {
+                        arrStr.Add(line);
+                        fFind = true;
                     }
                     sr.Close();
                     try
