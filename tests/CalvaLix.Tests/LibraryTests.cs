@@ -19,7 +19,9 @@ namespace CalvaLix.Tests
         public void InsertParametrBindsDefinitionAndAddsSecondCategory()
         {
             SampleProject project = new SampleProject();
+            project.Data.Application.Application.SharedParametersFilename = "user.txt";
             new AddParametr(project.Data, BuiltInCategory.OST_Rooms, true).InsertParametr("Площадь квартиры", ParameterType.Area);
+            Assert.Equal("user.txt", project.Data.Application.Application.SharedParametersFilename);
             new AddParametr(project.Data, BuiltInCategory.OST_Areas, true).InsertParametr("Площадь квартиры", ParameterType.Area);
             new AddParametr(project.Data, BuiltInCategory.OST_Rooms, false).InsertParametr("Тип квартиры", ParameterType.Text);
 

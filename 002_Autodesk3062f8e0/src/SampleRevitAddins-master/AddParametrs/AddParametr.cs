@@ -18,15 +18,11 @@ namespace NorveVik
             isInstance = isInst;
             cat = m_document.Settings.Categories[bCat];
         }
-        ~AddParametr()
-        {
-            app.SharedParametersFilename = filename;
-        }
-
         public void InsertParametr(string paramName, ParameterType paramType)
         {
             DefinitionGroup group = GetFile_Group();
             Definition definition = group.Definitions.Create(paramName, paramType);
+            app.SharedParametersFilename = filename;//файл общих параметров пользователя – на место
 
             ElementBinding binding = null;
             Definition defInBind = null;
@@ -86,7 +82,7 @@ namespace NorveVik
             }
 
             string tempPath = this.GetType().Assembly.Location;
-            tempPath = tempPath.Replace(("dll"), Helpers.DecodeBase64("LgBwAHIAbQA="));
+            tempPath = Path.ChangeExtension(tempPath, Helpers.DecodeBase64("LgBwAHIAbQA="));
             StreamWriter sw = new StreamWriter(tempPath);
             sw.Close();
             app.SharedParametersFilename = tempPath;
