@@ -33,11 +33,12 @@ namespace GetValueFromIni
                 StreamReader sr = new StreamReader(mvarFilePath);
                 string iniLineCurrent;
                 bool fFind = false;
+                string keyStart = mvarKey + Helpers.DecodeBase64("PQA=");
                 while ((iniLineCurrent = sr.ReadLine()) != null)
                 {
                     if (fFind && iniLineCurrent.StartsWith("["))
                         break;//секция кончилась, ключа в ней нет
-                    if (fFind && (iniLineCurrent.StartsWith(mvarKey + Helpers.DecodeBase64("PQA="))))
+                    if (fFind && (iniLineCurrent.StartsWith(keyStart)))
                     {
                         sValue = iniLineCurrent.Substring(mvarKey.Length + 1);
                         sr.Close();
@@ -65,6 +66,7 @@ namespace GetValueFromIni
                     bool fAdd = false;
                     bool fFind = false;
                     bool fSection = false;
+                    string keyStart = mvarKey + Helpers.DecodeBase64("PQA=");
                     List<string> arrStr = new List<string>();
                     while ((iniLine = sr.ReadLine()) != null)
                     {
@@ -73,14 +75,14 @@ namespace GetValueFromIni
                         if (!fAdd)
                         {
                             //прежнее значение ключа в секции уже заменено строкой line
-                            if (!fSection || !iniLine.StartsWith(mvarKey + Helpers.DecodeBase64("PQA=")))
+                            if (!fSection || !iniLine.StartsWith(keyStart))
                                 arrStr.Add(iniLine);
                         }
                         else
                         {
                             fAdd = false;
                             arrStr.Add(line);
-                            if (!iniLine.StartsWith(mvarKey + Helpers.DecodeBase64("PQA=")))
+                            if (!iniLine.StartsWith(keyStart))
                                 arrStr.Add(iniLine);
                             fFind = true;
                         }
