@@ -89,7 +89,7 @@ namespace GroupAnnotationTools
 
             LoadGeneralConfig();
             //цикл создания комнат на выбранных видах
-            foreach (ElementId viewId in dlg.vt1fVouuB)
+            foreach (ElementId viewId in dlg.SelectedViewIds)
             {
                 View view = (View)m_Doc.get_Element(viewId);
 

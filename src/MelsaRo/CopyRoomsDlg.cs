@@ -35,7 +35,7 @@ namespace MelsaRo
         /// <summary>
         /// id отмеченных видов
         /// </summary>
-        internal List<ElementId> vt1fVouuB = new List<ElementId>();
+        internal List<ElementId> SelectedViewIds = new List<ElementId>();
 
         public CopyRoomsDlg(Document doc)
         {
@@ -109,9 +109,9 @@ namespace MelsaRo
         private void OnOkButtonClick(object sender, System.EventArgs e)
         {
             //запоминаем отмеченные виды
-            this.vt1fVouuB.Clear();
+            this.SelectedViewIds.Clear();
             foreach (int index in this.ViewsList.CheckedIndices)
-                this.vt1fVouuB.Add(m_ViewIds[index]);
+                this.SelectedViewIds.Add(m_ViewIds[index]);
         }
     }
 }
