@@ -71,7 +71,7 @@ namespace GroupAnnotationTools
                 return Result.Failed;
             }
 
-            LoadColorFilter();
+            LoadAnnotationFamily();
             if (this.m_AnnotSymbolType == null)
             {
                 System.Windows.Forms.MessageBox.Show(StringDecoder.DecodeBase64Text("QwBhAG4AIABuAG8AdAAgAGMAcgBlAGEAdABlACAARgBhAG0AaQBsAHkAIABBAG4AbgBvAHQAYQB0AGkAbwBuACAAUwB5AG0AYgBvAGwAOgAgAFQATwBWAE4AQQAgAEEAVQBUAE8AQQBSAEUAQQAgAEwAQQBCAEUATAAgAE4AVQBNAEIARQBSAA=="), StringDecoder.DecodeBase64Text("QQB1AHQAbwAgAGEAcgBlAGEA"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -87,7 +87,7 @@ namespace GroupAnnotationTools
             System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 
 
-            LoadGeneralConfig();
+            LoadTextNoteType();
             //цикл создания комнат на выбранных видах
             foreach (ElementId viewId in dlg.SelectedViewIds)
             {
@@ -108,7 +108,7 @@ namespace GroupAnnotationTools
             AnnotationSymbol annotationSymbol = null;
             XYZ pos = new XYZ();
             bool isAnnFound = false;
-            int ASCode = 0;
+            int lineIndex = 0;
             ElementId LineStyleId = new ElementId(0);
 
             //расставляем элементы комнат
@@ -133,7 +133,7 @@ namespace GroupAnnotationTools
                     XYZ plinep2 = new XYZ(line.GeometryCurve.get_EndPoint(1).X,
                                          line.GeometryCurve.get_EndPoint(1).Y, z);
 
-                    if (ASCode == 0)
+                    if (lineIndex == 0)
                     {
                         //определяем id типа линий с выбранным именем
                         ElementArray line_styles = line.LineStyles;
@@ -166,17 +166,17 @@ namespace GroupAnnotationTools
                         }
                     }
                     this.m_ElmSet.Insert(dline);
-                    if (ASCode == 2)
+                    if (lineIndex == 2)
                     {
                         CreateTextNoteWithAlignment(plinep2, plinep1, Index, view);
                         pos = plinep1;
                     }
-                    if (ASCode == 3)
+                    if (lineIndex == 3)
                     {
                         CreateTextNoteWithAlignment(plinep2, plinep1, Addr, view);
                         pos = GetMiddlePoint(ref pos, ref plinep2);
                     }
-                    ASCode++;
+                    lineIndex++;
                 }
             }
 
@@ -190,17 +190,17 @@ namespace GroupAnnotationTools
 
                     this.m_ElmSet.Insert(NewAnnotSymbol);
 
-                    int floorNum = GetMaxRoomNum(view);
+                    int maxRoomNum = GetMaxRoomNum(view);
 
-                    if (floorNum == -1)
+                    if (maxRoomNum == -1)
                     {
                         System.Windows.Forms.MessageBox.Show(StringDecoder.DecodeBase64Text("TQBhAGkAbgAgAGYAcgBhAG0AZQAgAGEAbAByAGUAYQBkAHkAIABjAHIAZQBhAHQAZQBkACAAbwBuACAAbABlAHYAZQBsADoAIAA=") + view.Name);
 
                         return false;
                     }
 
-                if (RoomNumber < floorNum)
-                        RoomNumber = floorNum;
+                if (RoomNumber < maxRoomNum)
+                        RoomNumber = maxRoomNum;
 
                     ParameterSet ASParSet = NewAnnotSymbol.Parameters;
                     foreach (Parameter param in ASParSet)
@@ -384,37 +384,37 @@ namespace GroupAnnotationTools
         }
 
 
-        private void CopyParameterValues(ParameterSet grpParameters, ParameterSet intFacParameters)
+        private void CopyParameterValues(ParameterSet grpParameters, ParameterSet sourceParameters)
         {
             foreach (Parameter param in grpParameters)
             {
-                SetStyleLineForSInterFac(param, intFacParameters);
+                CopyParameterValue(param, sourceParameters);
             }
         }
 
 
-        private void SetStyleLineForSInterFac(Parameter param, ParameterSet interFacParameters)
+        private void CopyParameterValue(Parameter param, ParameterSet sourceParameters)
         {
-            foreach (Parameter intParam in interFacParameters)
+            foreach (Parameter sourceParam in sourceParameters)
             {
-                if (intParam.Definition.Name == param.Definition.Name)
+                if (sourceParam.Definition.Name == param.Definition.Name)
                 {
                     try
                     {
-                        switch (intParam.StorageType)
+                        switch (sourceParam.StorageType)
                         {
                             case StorageType.Double:
-                                param.Set(intParam.AsDouble());
+                                param.Set(sourceParam.AsDouble());
                                 break;
                             case StorageType.ElementId:
-                                ElementId id = intParam.AsElementId();
+                                ElementId id = sourceParam.AsElementId();
                                 param.Set(id);
                                 break;
                             case StorageType.Integer:
-                                param.Set(intParam.AsInteger());
+                                param.Set(sourceParam.AsInteger());
                                 break;
                             case StorageType.String:
-                                param.Set(intParam.AsString());
+                                param.Set(sourceParam.AsString());
                                 break;
                         }
                     }
@@ -430,7 +430,7 @@ namespace GroupAnnotationTools
 
 
         //Load text note type
-        private void LoadGeneralConfig()
+        private void LoadTextNoteType()
          {
              TextNoteTypeSet TipSet = m_Doc.TextNoteTypes;
              //Находим текстовый тип по имени
@@ -466,20 +466,20 @@ namespace GroupAnnotationTools
                         if (annotationSymbol != null && StringDecoder.DecodeBase64Text("VABPAFYATgBBACAAQQBVAFQATwBBAFIARQBBACAATABBAEIARQBMACAATgBVAE0AQgBFAFIA") == annotationSymbol.Name.ToUpper())
                         {
                             //Получаем доступ к ее параметрам
-                            ParameterSet param = annotationSymbol.Parameters;
+                            ParameterSet ASParSet = annotationSymbol.Parameters;
 
-                            foreach (Parameter param2 in param)
+                            foreach (Parameter param in ASParSet)
                             {
-                                if (param2.Definition == null)
+                                if (param.Definition == null)
                                     continue;
 
-                                if (param2.Definition.Name.ToUpper() == StringDecoder.DecodeBase64Text("VABPAFYATgBBACAAQQBVAFQATwBBAFIARQBBACAATgBVAE0AQgBFAFIA"))
+                                if (param.Definition.Name.ToUpper() == StringDecoder.DecodeBase64Text("VABPAFYATgBBACAAQQBVAFQATwBBAFIARQBBACAATgBVAE0AQgBFAFIA"))
                                 {
                                     int num = 0;
 
                                     try
                                     {
-                                        num = Convert.ToInt32(param2.AsString());
+                                        num = Convert.ToInt32(param.AsString());
                                     }
                                     catch
                                     {
@@ -489,9 +489,9 @@ namespace GroupAnnotationTools
                                     if (maxNum < num)
                                         maxNum = num;
                                 }
-                                else if (param2.Definition.Name.ToUpper() == StringDecoder.DecodeBase64Text("VABPAFYATgBBACAAQQBVAFQATwBBAFIARQBBACAAQwBPAEQARQA="))
+                                else if (param.Definition.Name.ToUpper() == StringDecoder.DecodeBase64Text("VABPAFYATgBBACAAQQBVAFQATwBBAFIARQBBACAAQwBPAEQARQA="))
                                 {
-                                    int AnnotSymbCode = param2.AsInteger();
+                                    int AnnotSymbCode = param.AsInteger();
                                     if (AnnotSymbCode == 101)
                                         return -1;
                                 }
@@ -508,14 +508,14 @@ namespace GroupAnnotationTools
         }
 
         //Load annotation symbol family
-        private bool LoadColorFilter()
+        private bool LoadAnnotationFamily()
         {
-            string filter_path = this.GetType().Assembly.Location;
-            filter_path = filter_path.Replace(StringDecoder.DecodeBase64Text("QQB1AHQAbwBBAHIAZQBhAFQAbwB2AG4AYQAuAGQAbABsAA=="), StringDecoder.DecodeBase64Text("VABvAHYAbgBhACAAQQB1AHQAbwBBAFIARQBBACAATABhAGIAZQBsAC4AcgBmAGEA"));
+            string familyPath = this.GetType().Assembly.Location;
+            familyPath = familyPath.Replace(StringDecoder.DecodeBase64Text("QQB1AHQAbwBBAHIAZQBhAFQAbwB2AG4AYQAuAGQAbABsAA=="), StringDecoder.DecodeBase64Text("VABvAHYAbgBhACAAQQB1AHQAbwBBAFIARQBBACAATABhAGIAZQBsAC4AcgBmAGEA"));
 
             //Попытка загрузить семейство
             Family f = null;
-            m_Doc.LoadFamily(filter_path, out f);
+            m_Doc.LoadFamily(familyPath, out f);
 
             //Проверяем что семейство загрузилось
             AnnotationSymbolTypeSet SISet = m_Doc.AnnotationSymbolTypes;
@@ -545,7 +545,7 @@ namespace GroupAnnotationTools
             }
 
             //Try to load family again
-            m_Doc.LoadFamily(filter_path, out f);
+            m_Doc.LoadFamily(familyPath, out f);
 
             SISet = m_Doc.AnnotationSymbolTypes;
             foreach (AnnotationSymbolType sis in SISet)
