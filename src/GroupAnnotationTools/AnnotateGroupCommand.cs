@@ -264,18 +264,9 @@ namespace GroupAnnotationTools
 
         private XYZ GetMiddlePoint( ref XYZ plinep1, ref XYZ plinep2)
         {
-           
-            double xmiddle = plinep1.X;
-            double xx = plinep2.X;
-            double ymiddle = plinep1.Y;
-            double Yy = plinep2.Y;
-            double zmiddle = plinep1.Z;
-            double Zz = plinep2.Z;
-            xmiddle += (xx - xmiddle) / 2;
-            ymiddle += (Yy - ymiddle) / 2;
-            zmiddle += (Zz - zmiddle) / 2;
-            XYZ newPoint = new XYZ(xmiddle, ymiddle, zmiddle);
-            return newPoint;
+            return new XYZ(plinep1.X + (plinep2.X - plinep1.X) / 2,
+                           plinep1.Y + (plinep2.Y - plinep1.Y) / 2,
+                           plinep1.Z + (plinep2.Z - plinep1.Z) / 2);
         }
 
         private bool ParseAnnotationText(ref string str, ref string Index, ref string Formula)
@@ -368,7 +359,7 @@ namespace GroupAnnotationTools
             {
                 try
                 {
-                    grp.GroupType.Name = "" + n.ToString();
+                    grp.GroupType.Name = n.ToString();
 
                     lFin = true;
 
@@ -407,8 +398,7 @@ namespace GroupAnnotationTools
                                 param.Set(sourceParam.AsDouble());
                                 break;
                             case StorageType.ElementId:
-                                ElementId id = sourceParam.AsElementId();
-                                param.Set(id);
+                                param.Set(sourceParam.AsElementId());
                                 break;
                             case StorageType.Integer:
                                 param.Set(sourceParam.AsInteger());

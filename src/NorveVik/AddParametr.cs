@@ -27,11 +27,9 @@ namespace NorveVik
             ElementBinding binding = null;
             Definition defInBind = null;
             DefinitionBindingMapIterator iterator = m_document.ParameterBindings.ForwardIterator();
-            string comp;
             while (iterator.MoveNext()) //проверка на наличие параметра в биндинге
             {
-                comp = iterator.Key.Name;
-                if (comp == paramName)
+                if (iterator.Key.Name == paramName)
                 {
                     defInBind = iterator.Key;
                     binding = iterator.Current as ElementBinding;
@@ -64,7 +62,7 @@ namespace NorveVik
         {
             DefinitionFile myDefinitionFile = GetSharedParamsFile();
             DefinitionGroup myDefinitionGroup = GetOrCreateSharedParamsGroup(
-           myDefinitionFile, ("MainGroup"));
+           myDefinitionFile, "MainGroup");
            
             return myDefinitionGroup;
         }

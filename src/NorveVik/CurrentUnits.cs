@@ -9,11 +9,11 @@ namespace NorveVik
         /// <summary>
         /// Класс конструктор
         /// </summary>
-        /// <param name="m_document"></param>
-        public CurrentUnits(Document m_document)
+        /// <param name="document"></param>
+        public CurrentUnits(Document document)
         {
-            RoundLengthForLength(m_document);
-            RoundLengthForArea(m_document);
+            RoundLengthForLength(document);
+            RoundLengthForArea(document);
 
         }
         public string sRoundAngle = Helpers.DecodeBase64("MAAuADAAMAAwAA==");
@@ -32,11 +32,10 @@ namespace NorveVik
         private double gv_Length_Conv = 1;
         private double gv_Area_Conv = 1;
 
-        private void RoundLengthForLength(Document m_document)
+        private void RoundLengthForLength(Document document)
         {
 
-            Autodesk.Revit.DB.Document oDoc = m_document;
-            Autodesk.Revit.DB.FormatOptions myFormatOptions = oDoc.ProjectUnit.
+            Autodesk.Revit.DB.FormatOptions myFormatOptions = document.ProjectUnit.
                 get_FormatOptions(UnitType.UT_Length);
 
             //Найдем конвертирующий коэф. текущей единицы измер.
@@ -82,11 +81,10 @@ namespace NorveVik
 
         }
 
-        private void RoundLengthForArea(Document m_document)
+        private void RoundLengthForArea(Document document)
         {
 
-            Autodesk.Revit.DB.Document oDoc = m_document;
-            Autodesk.Revit.DB.FormatOptions myFormatOptions = oDoc.ProjectUnit.
+            Autodesk.Revit.DB.FormatOptions myFormatOptions = document.ProjectUnit.
                 get_FormatOptions(UnitType.UT_Area);
 
             //Найдем конвертирующий коэф. текущей единицы измер.
