@@ -74,11 +74,11 @@ namespace MelsaRo
             this.ViewsList.CheckOnClick = true;
             this.ViewsList.Location = new Point(12, 12);
             this.ViewsList.Name = "ViewsList";
-            this.ViewsList.Size = new Size(0x160, 0x135);
+            this.ViewsList.Size = new Size(352, 309);
             this.ViewsList.TabIndex = 2;
             this.okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.okButton.DialogResult = DialogResult.OK;
-            this.okButton.Location = new Point(0x62, 0x147);
+            this.okButton.Location = new Point(98, 327);
             this.okButton.Name = StringDecoder.DecodeBase64Text("TwBLAA==");
             this.okButton.Size = new Size(80, 28);
             this.okButton.TabIndex = 3;
@@ -87,9 +87,9 @@ namespace MelsaRo
             this.okButton.Click += new System.EventHandler(this.OnOkButtonClick);
             this.cancelButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.cancelButton.DialogResult = DialogResult.Cancel;
-            this.cancelButton.Location = new Point(0xc5, 0x148);
+            this.cancelButton.Location = new Point(197, 328);
             this.cancelButton.Name = "Отмена";
-            this.cancelButton.Size = new Size(0x52, 0x1b);
+            this.cancelButton.Size = new Size(82, 27);
             this.cancelButton.TabIndex = 4;
             this.cancelButton.Text = "Отмена";
             this.cancelButton.UseVisualStyleBackColor = true;
@@ -97,7 +97,7 @@ namespace MelsaRo
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
             base.CancelButton = this.cancelButton;
-            base.ClientSize = new Size(376, 0x16f);
+            base.ClientSize = new Size(376, 367);
             base.Controls.Add(this.cancelButton);
             base.Controls.Add(this.okButton);
             base.Controls.Add(this.ViewsList);
