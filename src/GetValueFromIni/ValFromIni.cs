@@ -58,7 +58,8 @@ namespace GetValueFromIni
             set
             {
                 sValue = value;
-                string line = mvarKey + Helpers.DecodeBase64("PQA=") + value;
+                string keyStart = mvarKey + Helpers.DecodeBase64("PQA=");
+                string line = keyStart + value;
                 if (File.Exists(mvarFilePath))
                 {
                     StreamReader sr = new StreamReader(mvarFilePath);
@@ -66,26 +67,20 @@ namespace GetValueFromIni
                     bool fAdd = false;
                     bool fFind = false;
                     bool fSection = false;
-                    string keyStart = mvarKey + Helpers.DecodeBase64("PQA=");
                     List<string> arrStr = new List<string>();
                     while ((iniLine = sr.ReadLine()) != null)
                     {
                         if (iniLine.StartsWith("["))
                             fSection = false;
-                        if (!fAdd)
-                        {
-                            //прежнее значение ключа в секции уже заменено строкой line
-                            if (!fSection || !iniLine.StartsWith(keyStart))
-                                arrStr.Add(iniLine);
-                        }
-                        else
+                        if (fAdd)
                         {
                             fAdd = false;
                             arrStr.Add(line);
-                            if (!iniLine.StartsWith(keyStart))
-                                arrStr.Add(iniLine);
                             fFind = true;
                         }
+                        //прежнее значение ключа в секции уже заменено строкой line
+                        if (!fSection || !iniLine.StartsWith(keyStart))
+                            arrStr.Add(iniLine);
 
                         if (iniLine == mvarRootIniName)
                         {
